@@ -147,15 +147,14 @@ namespace AttachDBFileName.PerfTestDataSetTableAdapters {
             }
 
             int backSlashIndex = fullPath.Length - 1;
-            int stringLength   = backSlashIndex / 2 - 1;
 
             string trimmedPath = String.Empty;
             int trimmedPathDepth = 1;
 
             while (backSlashIndex > -1 && trimmedPathDepth < 5)
             {
-                int newBackSlashIndex = fullPath.LastIndexOf("\\", backSlashIndex, stringLength);
-                trimmedPath = "..\\" + fullPath.Substring(newBackSlashIndex);
+                int newBackSlashIndex = fullPath.LastIndexOfAny(new char[] { '\\', '/' }, backSlashIndex);
+                trimmedPath = "..\\" + fullPath.Substring(newBackSlashIndex + 1);
 
                 backSlashIndex = newBackSlashIndex - 1;
                 trimmedPathDepth++;
@@ -282,7 +281,7 @@ namespace AttachDBFileName.PerfTestDataSetTableAdapters {
             this.m_commandCollection[0].CommandType = global::System.Data.CommandType.Text;
             this.m_commandCollection[1] = new SqlCommand();
             this.m_commandCollection[1].Connection = this.Connection;
-            this.m_commandCollection[1].CommandText = "[spInsertData(@firstValue, @secondValue, @timeStamp)]";
+            this.m_commandCollection[1].CommandText = "dbo.spInsertData";
             this.m_commandCollection[1].CommandType = global::System.Data.CommandType.StoredProcedure;
             this.m_commandCollection[1].Parameters.Add(new global::System.Data.SqlClient.SqlParameter("@RETURN_VALUE", global::System.Data.SqlDbType.Int, 4, global::System.Data.ParameterDirection.ReturnValue, 10, 0, null, global::System.Data.DataRowVersion.Current, false, null, "", "", ""));
             this.m_commandCollection[1].Parameters.Add(new global::System.Data.SqlClient.SqlParameter("@firstValue", global::System.Data.SqlDbType.VarChar, 50, global::System.Data.ParameterDirection.Input, 0, 0, null, global::System.Data.DataRowVersion.Current, false, null, "", "", ""));
