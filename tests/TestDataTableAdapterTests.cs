@@ -40,9 +40,9 @@ namespace AttachDBFileName.Tests {
         {
             m_adapter.Insert(m_value, null, null);
             m_adapter.AttachDB2();
-            Assert.Equal(0, Rows(m_adapter.GetData(), m_value).Length);
+            Assert.Empty(Rows(m_adapter.GetData(), m_value));
             m_adapter.AttachDB1();
-            Assert.Equal(1, Rows(m_adapter.GetData(), m_value).Length);
+            Assert.Single(Rows(m_adapter.GetData(), m_value));
         }
 
         [Fact]
@@ -64,7 +64,7 @@ namespace AttachDBFileName.Tests {
         public void StoredProcedureQueryInsertCallsTheProcedure()
         {
             Assert.Equal(1, m_adapter.StoredProcedureQueryInsert("spInsertData", m_value, "second", "2026-12-14 10:20:30"));
-            Assert.Equal(1, Rows(m_adapter.GetData(), m_value).Length);
+            Assert.Single(Rows(m_adapter.GetData(), m_value));
         }
 
         [Fact]
@@ -93,11 +93,11 @@ namespace AttachDBFileName.Tests {
             table.Rows.Add(null, "unsaved", null, null);
             m_adapter.ClearBeforeFill = false;
             m_adapter.Fill(table);
-            Assert.Equal(1, Rows(table, "unsaved").Length);
-            Assert.Equal(1, Rows(table, m_value).Length);
+            Assert.Single(Rows(table, "unsaved"));
+            Assert.Single(Rows(table, m_value));
             m_adapter.ClearBeforeFill = true;
             Assert.Equal(m_adapter.GetData().Rows.Count, m_adapter.Fill(table));
-            Assert.Equal(0, Rows(table, "unsaved").Length);
+            Assert.Empty(Rows(table, "unsaved"));
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace AttachDBFileName.Tests {
             Assert.Contains("no such table", Assert.Throws<SqlException>(() => m_adapter.QueryInsert("INSERT INTO NoSuchTable VALUES (1)")).Message);
             Assert.Contains("Could not find stored procedure", Assert.Throws<SqlException>(() => m_adapter.StoredProcedureQueryInsert("spNoSuchProcedure", "a", "b", "2026-12-14")).Message);
             Assert.Throws<SqlException>(() => m_adapter.StoredProcedureQueryInsert("spInsertData", m_value, "b", "no date"));
-            Assert.Equal(0, Rows(m_adapter.GetData(), m_value).Length);
+            Assert.Empty(Rows(m_adapter.GetData(), m_value));
             Assert.Throws<SqlException>(() => new TestDataTableAdapter().GetData());
         }
     }
