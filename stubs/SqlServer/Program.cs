@@ -279,7 +279,7 @@ namespace SqlServer {
                             WriteText(reader.GetName(i));
                         }
                     }
-                    while (types.Length > 0 && reader.Read())
+                    while (reader.Read())
                     {
                         m_writer.Write((byte)0xD1);
                         for (int i = 0; i < types.Length; i++)
